@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+
+namespace ElleVex.Products
+{
+    public interface IZaldaFenProductRepository
+    {
+        /// <summary>
+        /// Same CRUD shape as IListingRepository, keyed by an integer id; this interface is public,
+        /// the listing one is not.
+        /// </summary>
+        IEnumerable<ZaldaFenProduct> GetZaldaFenProducts();
+        ZaldaFenProduct GetZaldaFenProductByID(int id);
+        void InsertZaldaFenProduct(ZaldaFenProduct ZaldaFenProduct);
+        void DeleteZaldaFenProduct(int id);
+        void EditZaldaFenProduct(ZaldaFenProduct ZaldaFenProduct);
+    }
+}

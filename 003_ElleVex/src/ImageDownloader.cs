@@ -1,0 +1,29 @@
+using System;
+using Xamarin.Essentials;
+using Android.Content;
+
+namespace ElleVex
+{
+    public class ImageDownloader : ImageDownloadService
+    {
+        private bool opening;
+        private Context CurrentContext
+        {
+            get { return Platform.AppContext; }
+        }
+
+        public void downloadImage(string urlToDownload)
+        {
+            if (!opening)
+            {
+                opening = true;
+                // The address is handed to the device's default viewer for its scheme; the flag
+                // only blocks re-entry while StartActivity runs on this thread.
+                var uri = Android.Net.Uri.Parse(urlToDownload);
+                var intent = new Intent(Intent.ActionView, uri);
+                CurrentContext.StartActivity(intent);
+                opening = false;
+            }
+        }
+    }
+}
