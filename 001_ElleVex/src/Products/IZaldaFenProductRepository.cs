@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ZaldaFenProduct = ElleVex.Contract.ZaldafenProduct.ZaldaFenProduct;
 
 namespace ElleVex.Products
 {

@@ -139,8 +139,8 @@ namespace ElleVex.Common.Views
             switch (newValue.Type)
             {
                 // navigation inside webview
-                case MenuItemType.Internal:
-                case MenuItemType.Content:
+                case MenuItemType.List:
+                case MenuItemType.Entity:
                     {
                         this.PageSelection = new WebContentPage(newValue.Uri);
                         PageSelectionChanged?.Invoke(newValue.Key, this.PageSelection);
