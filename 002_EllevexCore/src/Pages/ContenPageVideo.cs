@@ -172,7 +172,7 @@ namespace Ellevex.Core.Pages
 
             if (existeFavorito)
             {
-                cappStorage.deleteFavorite(poiID);
+                cappStorage.deleteFavorite(poiID, false);
             }
             else
             {

@@ -14,6 +14,8 @@ using Xamarin.Forms.Maps;
 
 namespace Ellevex.Core.Pages
 {
+    using POI = ElleVex.Content.POI;
+
     public partial class ContentPageAroundMe : ContentPage
     {
         public int ItemId;

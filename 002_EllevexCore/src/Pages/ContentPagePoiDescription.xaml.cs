@@ -3,11 +3,10 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using ElleVex.Content;
 using Ellevex.Core.Customs;
-using Ellevex.Core.Helpers;
 using Ellevex.Core.Models;
 using Xamarin.Forms;
 using Ellevex.Core.Services;
-using SQLiteNetExtensions.Extensions;
+using Image = Xamarin.Forms.Image;
 using Ellevex.Core.POI.PoiHelpClasses;
 
 

@@ -6,6 +6,7 @@ using Ellevex.Core.Models;
 using Ellevex.Core.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Maps;
+using Image = Xamarin.Forms.Image;
 
 namespace Ellevex.Core.Pages
 {

@@ -6,7 +6,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using ElleVex.Content;
-using ElleVex.Content.POICategories;
 
 using Ellevex.Core.Models;
 using Ellevex.Core.Services;
@@ -14,10 +13,9 @@ using Ellevex.Core.POI;
 using Ellevex.Core.POI.PoiHelpClasses;
 
 using Xamarin.Forms.Maps;
-using FormsTK.Controls;
 
-using Ellevex.Core.NavigationMapFlyout;
 using Ellevex.Core;
+using Image = Xamarin.Forms.Image;
 using DeviceOrientation.Forms.Plugin.Abstractions;
 namespace Ellevex.Core.Pages
 {

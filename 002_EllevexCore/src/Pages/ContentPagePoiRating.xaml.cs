@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 using Xamarin.Forms.Maps;
 
 using ElleVex.Content;
-using ElleVex.Content.POICategories;
 
 using Ellevex.Core.Models;
 using Ellevex.Core.HelpClasses;
@@ -15,10 +14,9 @@ using Ellevex.Core.Services;
 using Ellevex.Core.POI;
 using Ellevex.Core.POI.PoiHelpClasses;
 
-using FormsTK.Controls;
 
-using Ellevex.Core.NavigationMapFlyout;
 using Ellevex.Core;
+using Image = Xamarin.Forms.Image;
 namespace Ellevex.Core.Pages
 {
     public partial class ContentPagePoiRating : ContentPage

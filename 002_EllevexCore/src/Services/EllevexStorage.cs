@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using AutoMapper;
 using PCLStorage;
 using System.IO;
 using Xml.Net;
@@ -71,7 +70,7 @@ namespace Ellevex.Core.Services
             var contents = await http.GetStreamAsync(new Uri(remoteUrl));
             // ReplaceExisting overwrites any earlier copy under the same escaped name.
             var file = await folder.CreateFileAsync(fileName, CreationCollisionOption.ReplaceExisting);
-            using (var fStream = await file.OpenAsync(FileAccess.ReadAndWrite))
+            using (var fStream = await file.OpenAsync(PCLStorage.FileAccess.ReadAndWrite))
             {
                 await contents.CopyToAsync(fStream);
             }
