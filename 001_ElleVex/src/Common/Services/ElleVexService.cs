@@ -112,7 +112,7 @@ namespace ElleVex.Common.Services
 		private String currentLocale = "nl_NL";
 		public ElleVexService ()
 		{
-			_baseUri = new Uri("https://m.cityportal.example");
+			_baseUri = new Uri(Environment.GetEnvironmentVariable("ELLEVEX_BASE_URL") ?? "https://m.cityportal.example");
 			_appDataUri = new Uri (_baseUri, "/app-data");
 			_iconSizeSpecifier = calculateSizeSpecifier ();
 
