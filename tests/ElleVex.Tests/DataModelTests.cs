@@ -42,6 +42,7 @@ namespace ElleVex.Tests
 
         [Theory]
         [InlineData("open", true)]             // from now's minute to one minute before it: runs past midnight
+        [InlineData("allDay", true)]           // 00:00-24:00: the end moves to the next day
         [InlineData("ended", false)]           // 00:00 up to now's minute: over
         [InlineData("geschlossen", false)]
         [InlineData("noTimes", null)]          // text without two-digit times leaves it unknown
@@ -55,6 +56,7 @@ namespace ElleVex.Tests
             {
                 "open" => Today + "," + start + "-" + before,
                 "ended" => Tomorrow + "," + start + "-" + before + ";" + Today + ",00:00-" + start,
+                "allDay" => Today + ",00:00-24:00",
                 "geschlossen" => Today + ", Geschlossen ",
                 "noTimes" => Today + ",8:00-18:00 nach Vereinbarung",
                 "otherDay" => Tomorrow + ",00:00-23:59",
@@ -225,7 +227,7 @@ namespace ElleVex.Tests
         [InlineData(63, 1, "D", 0.0, "Title")]
         [InlineData(1, 129, "D", 0.0, "Teaser")]
         [InlineData(0, 1, " ", 0.0, "Condition,Description,Title")]
-        [InlineData(1, 1, "D", 101.0, "Discount")]
+        [InlineData(1, 1, "D", 100.5, "Discount")]
         public void OfferValidation(int titleLength, int teaserLength, string text, double discount, string failing)
         {
             var offer = new Offer { Title = new string('t', titleLength), Teaser = new string('s', teaserLength), Description = text,

@@ -222,7 +222,7 @@ namespace ElleVex.Content
         /// </summary>
         [Display(Name = "Rabatt")]
         [Required(ErrorMessage = "Erforderlich")]
-        [Range(0, 100)]
+        [Range(typeof(decimal), "0", "100")]
         public decimal Discount
         {
             get { return discount; }

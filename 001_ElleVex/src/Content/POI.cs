@@ -463,10 +463,10 @@ namespace ElleVex.Content
                                             DateTime serverNow_X = Convert.ToDateTime(serverNow.Year + "-" + serverNow.Month + "-" + serverNow.Day + " " + groups[1].Value);
                                             DateTime UTC_X = Convert.ToDateTime(serverNow.Year + "-" + serverNow.Month + "-" + serverNow.Day + " " + groups[2].Value);
 
-                                            // An end before the start means the range runs past
+                                            // An end not after the start means the range runs past
                                             // midnight. Example: "18:00-24:00" becomes 18:00 today
                                             // to 00:00 tomorrow, so 23:30 counts as open.
-                                            if (UTC_X.Ticks < serverNow_X.Ticks)
+                                            if (UTC_X.Ticks <= serverNow_X.Ticks)
                                                 UTC_X = UTC_X.AddDays(1);
 
                                             // Both bounds are exclusive. At the exact opening or
