@@ -139,6 +139,7 @@ namespace ElleVex.Stubs.Portal
 		{
 			using (client)
 			using (var stream = client.GetStream()) {
+				client.ReceiveTimeout = 30000;
 				try {
 					var head = new List<byte>();
 					int b;
