@@ -13,6 +13,7 @@ using Xunit;
 namespace ElleVex.Tests
 {
     // The favourites file of the city-guide pages (C9) in a fresh data folder per test.
+    [Collection("Core")]
     public class CoreStorageTests : IDisposable
     {
         readonly string folder = Directory.CreateTempSubdirectory("ellevex").FullName;
