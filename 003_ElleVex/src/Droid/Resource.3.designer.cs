@@ -2,7 +2,6 @@ using Android.Runtime;
 
 namespace ElleVex.Droid
 {
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.2.0.99")]
     public partial class Resource
     {
         public partial class Color

@@ -8,12 +8,12 @@ using Xamarin.Forms.Platform.Android;
 using LoginResult = Xamarin.Facebook.Login.LoginResult;
 
 [assembly: ExportRenderer(
-    typeof(Xamarin.Forms.Button),
+    typeof(ElleVex.Common.Controls.FacebookButton),
     typeof(ElleVex.Droid.Renderers.FacebookButtonRenderer))]
 namespace ElleVex.Droid.Renderers
 {
     /// <summary>
-    /// Replaces the native view of every Forms Button with the social login button.
+    /// Replaces the native view of the FacebookButton with the social login button.
     /// </summary>
     public class FacebookButtonRenderer : ButtonRenderer
     {
@@ -31,7 +31,7 @@ namespace ElleVex.Droid.Renderers
         {
             base.OnElementChanged(e);
 
-            // Every button element shows this same login button, whatever its text or command.
+            // The FacebookButton shows this login button, whatever its text or command.
             SetNativeControl(_loginButton);
         }
     }

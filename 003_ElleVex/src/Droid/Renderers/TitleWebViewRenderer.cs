@@ -7,6 +7,8 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(TitleWebView), typeof(ElleVex.Droid.Renderers.TitleWebViewRenderer))]
+
 namespace ElleVex.Droid.Renderers
 {
 	public class TitleWebViewRenderer : WebViewRenderer
