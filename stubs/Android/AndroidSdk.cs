@@ -150,6 +150,7 @@ namespace Android.Content
 	public class Intent : Java.Lang.Object
 	{
 		public const string ActionView = "android.intent.action.VIEW";
+		public const string ActionMain = "android.intent.action.MAIN";
 
 		internal Type Component;
 		public string Action { get; set; }

@@ -33,6 +33,14 @@ namespace ElleVex.Stubs.Android
 
 		public static Activity CurrentActivity => Activities.LastOrDefault();
 
+		/// <summary>The app's process ends: its activities and Facebook trackers go (the tray stays).</summary>
+		public static void EndApp()
+		{
+			Activities.Clear();
+			Xamarin.Facebook.AccessTokenTracker.Tracking.Clear();
+			Xamarin.Facebook.ProfileTracker.Tracking.Clear();
+		}
+
 		/// <summary>The types of the loaded assemblies that carry attribute T (activities, services).</summary>
 		public static IEnumerable<(Type Type, T Attribute)> Components<T>() where T : Attribute =>
 			from a in AppDomain.CurrentDomain.GetAssemblies() where !a.IsDynamic
@@ -47,7 +55,8 @@ namespace ElleVex.Stubs.Android
 		/// a view intent goes to the app for the address's scheme.</summary>
 		public static void StartActivity(Context from, Intent intent)
 		{
-			var type = intent.Component ?? Components<IntentFilterAttribute>()
+			var type = intent.Component ?? (intent.Action == Intent.ActionMain
+				? Components<ActivityAttribute>().Where(c => c.Attribute.MainLauncher).Select(c => c.Type).FirstOrDefault() : null) ?? Components<IntentFilterAttribute>()
 				.Where(c => typeof(Activity).IsAssignableFrom(c.Type) && c.Attribute.Actions.Contains(intent.Action))
 				.Select(c => c.Type).FirstOrDefault();
 			if (type == null)
