@@ -201,7 +201,8 @@ namespace ElleVex.Stubs.Device
 			Launch(null, null);
 		}
 
-		/// <summary>A caller opens a page on the running app: --open Type [text argument], or --open page.xaml.
+		/// <summary>A caller opens a page on the running app, in a NavigationPage: --open Type [text arguments],
+		/// or --open page.xaml.
 		/// The page's commands and On*Clicked handlers become toolbar items, as a caller would bind them.</summary>
 		static void Open(List<string> open)
 		{
@@ -217,7 +218,7 @@ namespace ElleVex.Stubs.Device
 				page.ToolbarItems.Add(new ToolbarItem { Text = p.Name.Substring(0, p.Name.Length - 7), Command = (System.Windows.Input.ICommand)p.GetValue(page) });
 			foreach (var m in page.GetType().GetMethods().Where(m => m.Name.StartsWith("On") && m.Name.EndsWith("Clicked") && m.GetParameters().Length == 2))
 				page.ToolbarItems.Add(new ToolbarItem { Text = m.Name.Substring(2, m.Name.Length - 9), Command = new Command(() => m.Invoke(page, new object[] { page, EventArgs.Empty })) });
-			App.MainPage.Navigation.PushModalAsync(page);
+			App.MainPage.Navigation.PushModalAsync(new NavigationPage(page));
 		}
 
 		// ---- the main thread ----

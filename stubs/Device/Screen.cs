@@ -141,9 +141,11 @@ namespace ElleVex.Stubs.Device
 					ShowPage(nav.CurrentPage, indent);
 					break;
 				case TabbedPage tabs:
-					Line(indent, "tabs: " + string.Join("  ", tabs.Children.Select(c => c == tabs.CurrentPage ? $"[{c.Title}]" : c.Title)));
+					// A tab shows its title, or its icon when it has no title.
+					string Tab(Page c) => string.IsNullOrWhiteSpace(c.Title) ? Source(c.IconImageSource) : c.Title;
+					Line(indent, "tabs: " + string.Join("  ", tabs.Children.Select(c => c == tabs.CurrentPage ? $"[{Tab(c)}]" : Tab(c))));
 					foreach (var child in tabs.Children)
-						Reach("tab", child, () => tabs.CurrentPage = child, child.Title);
+						Reach("tab", child, () => tabs.CurrentPage = child, Tab(child));
 					ShowPage(tabs.CurrentPage, indent);
 					break;
 				case CarouselPage carousel:
