@@ -1,0 +1,41 @@
+// Example: a caller opening one of the city-guide screens of 002_EllevexCore on the running app, on the
+// device stand-in. The screen is pushed, in a NavigationPage, over the app's main page; then the device
+// reads its commands as usual.
+//   dotnet run --project examples/CityGuide -- events|cinema|info|favourites|article <id>|aroundme <query>|poi <id> [device settings]
+using System;
+using System.Linq;
+using Ellevex.Core;
+using Ellevex.Core.Pages;
+using Xamarin.Forms;
+
+static class Program
+{
+	static int Main(string[] args)
+	{
+		if (args.Length == 0)
+		{
+			Console.Error.WriteLine("usage: events|cinema|info|favourites|article <id>|aroundme <query>|poi <id> [device settings]");
+			return 2;
+		}
+		var withArgument = new[] { "article", "aroundme", "poi" }.Contains(args[0]);
+		var settings = args.Skip(withArgument ? 2 : 1).ToArray();
+		return ElleVex.Stubs.Device.Phone.Run(settings, app =>
+			app.MainPage.Navigation.PushModalAsync(new NavigationPage(Screen(args[0], withArgument ? args[1] : null))));
+	}
+
+	static Page Screen(string name, string argument)
+	{
+		string lat = App.Latitude.ToString(), lon = App.Longitude.ToString();
+		switch (name)
+		{
+			case "events": return new ContentPageEvent();
+			case "cinema": return new ContentPageCinema();
+			case "info": return new ContentPageInfo();
+			case "article": return new ContentPageArticle(int.Parse(argument));
+			case "aroundme": return new ContentPageAroundMe(argument, lat, lon);
+			case "favourites": return new ContentPageAroundMe("Favoriten", lat, lon);
+			case "poi": return new ContentPageAroundMe(int.Parse(argument), lat, lon);
+			default: throw new ArgumentException("no such screen: " + name);
+		}
+	}
+}
