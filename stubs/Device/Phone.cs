@@ -201,7 +201,7 @@ namespace ElleVex.Stubs.Device
 			Launch(null, null);
 		}
 
-		/// <summary>A caller opens a page on the running app, in a NavigationPage: --open Type [text arguments],
+		/// <summary>A caller opens a page on the running app, in a NavigationPage: --open Type [arguments],
 		/// or --open page.xaml.
 		/// The page's commands and On*Clicked handlers become toolbar items, as a caller would bind them.</summary>
 		static void Open(List<string> open)
@@ -212,7 +212,9 @@ namespace ElleVex.Stubs.Device
 			else
 			{
 				var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(open[0])).First(t => t != null);
-				page = (Page)Activator.CreateInstance(type, open.Skip(1).Cast<object>().ToArray());
+				var ctor = type.GetConstructors().First(c => c.GetParameters().Length == open.Count - 1);
+				page = (Page)ctor.Invoke(ctor.GetParameters().Select((p, i) => p.ParameterType == typeof(Uri) ? new Uri(open[i + 1])
+					: Convert.ChangeType(open[i + 1], p.ParameterType, System.Globalization.CultureInfo.InvariantCulture)).ToArray());
 			}
 			foreach (var p in page.GetType().GetProperties().Where(p => p.PropertyType == typeof(System.Windows.Input.ICommand) && p.Name.EndsWith("Command")))
 				page.ToolbarItems.Add(new ToolbarItem { Text = p.Name.Substring(0, p.Name.Length - 7), Command = (System.Windows.Input.ICommand)p.GetValue(page) });

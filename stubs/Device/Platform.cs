@@ -79,6 +79,7 @@ namespace ElleVex.Stubs.Device
 	/// <summary>A portrait phone screen of 1080 x 1920 pixels at the device's density.</summary>
 	sealed class PhoneInfo : DeviceInfo
 	{
+		public PhoneInfo() => CurrentOrientation = Xamarin.Forms.Internals.DeviceOrientation.Portrait;
 		public override Size PixelScreenSize => new Size(1080, 1920);
 		public override double ScalingFactor => DeviceState.Dpi / 160.0;
 		public override Size ScaledScreenSize => new Size(1080 / ScalingFactor, 1920 / ScalingFactor);

@@ -227,7 +227,8 @@ namespace ElleVex.Stubs.Device
 					Reach("web", web, null);
 					if (control?.Url == null)
 						break;
-					Line(indent + "  ", "title: " + control.Title);
+					if (!string.IsNullOrEmpty(control.Title))
+						Line(indent + "  ", "title: " + control.Title);
 					foreach (var l in (control.Text ?? "").Split('\n').Where(t => t.Length > 0))
 						Line(indent + "  ", "text: " + l);
 					foreach (var link in control.Links)
