@@ -244,7 +244,7 @@ namespace ElleVex.Stubs.Device
 		}
 
 		/// <summary>Runs main-thread work until the app is quiet: nothing queued, no page or HTTP load
-		/// in flight and no animation, for 150 ms (20 s at most).</summary>
+		/// in flight and no animation, for 250 ms (20 s at most).</summary>
 		static void Settle()
 		{
 			TheScreen.Walk(App);
@@ -261,7 +261,7 @@ namespace ElleVex.Stubs.Device
 					quietSince = TimeSpan.MinValue;
 				else if (quietSince == TimeSpan.MinValue)
 					quietSince = clock.Elapsed;
-				else if (clock.Elapsed - quietSince > TimeSpan.FromMilliseconds(150))
+				else if (clock.Elapsed - quietSince > TimeSpan.FromMilliseconds(250))
 					return;
 			}
 		}
