@@ -108,7 +108,7 @@ namespace Android.Webkit
 		{
 			if (href.Contains(':') && !href.StartsWith("/"))
 				return href;
-			return Url != null && Url.StartsWith("http") && Uri.TryCreate(new Uri(Url), href, out var u) ? u.AbsoluteUri : href;
+			return Uri.TryCreate(Url, UriKind.Absolute, out var b) && Uri.TryCreate(b, href, out var u) ? u.AbsoluteUri : href;
 		}
 
 		void Show(string url, string html)

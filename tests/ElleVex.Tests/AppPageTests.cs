@@ -26,11 +26,20 @@ namespace ElleVex.Tests
 		public void A7_APageThatFailsShowsTheFailurePage()
 		{
 			using var device = new DeviceRun();
-			var s = device.Run("link Archief", "back", "link Archief");
-			Assert.Contains("page: Geen verbinding\n  web: file:///android_asset/\n", s[1]);
+			var s = device.Run("link Archief");
+			Assert.Contains("(back to: Welkom in Musterstadt)\npage: Geen verbinding\n  web: file:///android_asset/\n", s[1]);
 			Assert.Contains("analytics: Web load failed {URL=http://m.cityportal.example/broken, Result=Failure}", s[1]);
-			Assert.Contains("page: Welkom in Musterstadt", s[2]);
-			Assert.Contains("page: Geen verbinding", s[3]);
+		}
+
+		[Fact]
+		public void AfterAFailureALinkLoadsInTheSamePageAndTheFailedPageLoadsAgainOnItsNextVisit()
+		{
+			using var device = new DeviceRun();
+			var s = device.Run("link Archief", "link http://m.cityportal.example/news", "link /news/1", "back", "link Archief");
+			Assert.Contains("(back to: Welkom in Musterstadt)\npage: Nieuws\n  web: http://m.cityportal.example/news\n", s[2]);
+			Assert.Contains("(back to: Welkom in Musterstadt)\npage: Nieuwe markthal geopend\n", s[3]);
+			Assert.Contains("page: Welkom in Musterstadt\n", s[4]);
+			Assert.Contains("page: Geen verbinding", s[5]);
 		}
 
 		[Fact]
