@@ -43,11 +43,13 @@ namespace ElleVex.Stubs.Device
 		static readonly List<object> Pending = new List<object>();
 		static readonly List<string> Events = new List<string>();
 		static Entry Typed;
+		static Action Started;
 
 		public static int Main(string[] args) => Run(args);
 
 		/// <summary>Runs the phone: settings from args (or ELLEVEX_DEVICE_* variables), commands from standard
-		/// input. onStarted runs on the main thread after LoadApplication, before the commands are read.</summary>
+		/// input. onStarted runs on the main thread after LoadApplication (again after a restart), before
+		/// the commands are read.</summary>
 		public static int Run(string[] args, Action<Application> onStarted = null)
 		{
 			Out = Console.Out;
@@ -74,6 +76,9 @@ namespace ElleVex.Stubs.Device
 			// The app reaches the portal stand-in through the proxy before it makes any request.
 			DiagnosticListener.AllListeners.Subscribe(new HttpWatch());
 			using var portal = PortalServer.Start();
+			var online = Setting("network", "on") != "off";
+			if (!online)
+				portal.Stop(); // offline: nothing answers at the proxy's address
 			Environment.SetEnvironmentVariable("ELLEVEX_BASE_URL", "http://m.cityportal.example");
 			Environment.SetEnvironmentVariable("HTTP_PROXY", portal.ProxyUri.ToString());
 			HttpClient.DefaultProxy = new WebProxy(portal.ProxyUri);
@@ -88,12 +93,12 @@ namespace ElleVex.Stubs.Device
 			Analytics.EventTracked += e => { lock (Events) Events.Add(e); };
 			DeviceState.Post = work => PlatformServices.Context.Run(work);
 			DeviceState.ApplicationLoaded += app => App = app;
-			Out.WriteLine($"device: locale {DeviceState.Locale}, {DeviceState.Dpi} dpi, position {position[0]},{position[1]}, location {(DeviceState.LocationOn ? "on" : "off")}, Facebook user \"{DeviceState.FacebookUser}\", data {data}");
+			Out.WriteLine($"device: locale {DeviceState.Locale}, {DeviceState.Dpi} dpi, position {position[0]},{position[1]}, location {(DeviceState.LocationOn ? "on" : "off")}, network {(online ? "on" : "off")}, Facebook user \"{DeviceState.FacebookUser}\", data {data}");
 
+			// The caller's part of the start (--open, onStarted) runs again after a restart.
+			Started = () => { if (open != null) Open(open); onStarted?.Invoke(App); };
 			Launch(intentAction, extras);
-			if (open != null)
-				Open(open);
-			onStarted?.Invoke(App);
+			Started();
 			Settle();
 			Print();
 
@@ -199,6 +204,7 @@ namespace ElleVex.Stubs.Device
 			Typed = null;
 			TheScreen = new Screen();
 			Launch(null, null);
+			Started();
 		}
 
 		/// <summary>A caller opens a page on the running app, in a NavigationPage: --open Type [arguments],

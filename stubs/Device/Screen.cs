@@ -153,6 +153,8 @@ namespace ElleVex.Stubs.Device
 					break;
 				default:
 					Line(indent, "page: " + page.Title);
+					if (page.BackgroundImageSource != null)
+						Line(indent + "  ", "background: " + Source(page.BackgroundImageSource));
 					var toolbar = page.ToolbarItems.Concat(page.Parent is NavigationPage n ? n.ToolbarItems : Enumerable.Empty<ToolbarItem>()).ToList();
 					if (toolbar.Count > 0)
 						Line(indent + "  ", "toolbar: " + string.Join(" ", toolbar.Select(t => $"[{t.Text}]" + (t.IsEnabled ? "" : " (dimmed)"))));
@@ -176,8 +178,9 @@ namespace ElleVex.Stubs.Device
 
 		static TapGestureRecognizer Tapper(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
 
+		// What names a tap area: its labels' texts and its images' sources.
 		static IEnumerable<string> Texts(Element element) =>
-			(element is Label l ? new[] { l.Text ?? l.FormattedText?.ToString() } : new string[0])
+			(element is Label l ? new[] { l.Text ?? l.FormattedText?.ToString() } : element is Image i ? new[] { Source(i.Source) } : new string[0])
 			.Concat(((IElementController)element).LogicalChildren.SelectMany(Texts));
 
 		void ShowView(View view, string indent, bool inTappable)
