@@ -14,6 +14,10 @@ namespace ElleVex.Tests
 	public sealed class DeviceRun : IDisposable
 	{
 		readonly string[] _settings;
+		string _program = Device;
+
+		/// <summary>The example's screen and its device settings (CityGuide runs); settable between runs.</summary>
+		public string[] Screen { get; set; } = new string[0];
 
 		public string Data { get; } = Path.Combine(Path.GetTempPath(), "ellevex-test-" + Guid.NewGuid().ToString("N"));
 
@@ -22,23 +26,26 @@ namespace ElleVex.Tests
 			_settings = settings;
 		}
 
-		public static string Device
+		/// <summary>Runs the built example examples/CityGuide on the device: the screen (e.g. "poi", "1") and settings.</summary>
+		public static DeviceRun CityGuide(params string[] screen) =>
+			new DeviceRun { _program = Built(Path.Combine("examples", "CityGuide"), "CityGuide.dll"), Screen = screen };
+
+		public static string Device => Built(Path.Combine("stubs", "Device"), "ElleVex.Stubs.Device.dll");
+
+		static string Built(string project, string assembly)
 		{
-			get
-			{
-				var dir = new DirectoryInfo(AppContext.BaseDirectory);
-				var configuration = dir.Parent.Name;
-				while (!File.Exists(Path.Combine(dir.FullName, "ElleVex.sln")))
-					dir = dir.Parent;
-				return Path.Combine(dir.FullName, "stubs", "Device", "bin", configuration, "net10.0", "ElleVex.Stubs.Device.dll");
-			}
+			var dir = new DirectoryInfo(AppContext.BaseDirectory);
+			var configuration = dir.Parent.Name;
+			while (!File.Exists(Path.Combine(dir.FullName, "ElleVex.sln")))
+				dir = dir.Parent;
+			return Path.Combine(dir.FullName, project, "bin", configuration, "net10.0", assembly);
 		}
 
 		public List<string> Run(params string[] commands)
 		{
 			var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false };
-			start.ArgumentList.Add(Device);
-			foreach (var a in new[] { "--data", Data }.Concat(_settings))
+			start.ArgumentList.Add(_program);
+			foreach (var a in Screen.Concat(new[] { "--data", Data }).Concat(_settings))
 				start.ArgumentList.Add(a);
 			using var process = Process.Start(start);
 			foreach (var c in commands)
