@@ -178,6 +178,13 @@ namespace ElleVex.Stubs.Device
 
 		static TapGestureRecognizer Tapper(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
 
+		/// <summary>A single tap, as Android's gesture handling does it: every recognizer of one tap gets it.</summary>
+		static void Tap(View view)
+		{
+			foreach (var t in view.GestureRecognizers.OfType<TapGestureRecognizer>().Where(t => t.NumberOfTapsRequired == 1).ToList())
+				t.SendTapped(view);
+		}
+
 		// What names a tap area: its labels' texts and its images' sources.
 		static IEnumerable<string> Texts(Element element) =>
 			(element is Label l ? new[] { l.Text ?? l.FormattedText?.ToString() } : element is Image i ? new[] { Source(i.Source) } : new string[0])
@@ -193,7 +200,7 @@ namespace ElleVex.Stubs.Device
 			{
 				Line(indent, "tap area:");
 				var texts = Texts(view).ToArray();
-				Reach("area", view, () => tapper.SendTapped(view), texts);
+				Reach("area", view, () => Tap(view), texts);
 				indent = more;
 			}
 			switch (view)
@@ -222,7 +229,7 @@ namespace ElleVex.Stubs.Device
 					var source = Source(image.Source);
 					Line(indent, "image: " + source + (tapper != null ? " (tap)" : ""));
 					if (tapper != null)
-						Reach("image", image, () => tapper.SendTapped(image), source, source?.Split('/').Last());
+						Reach("image", image, () => Tap(image), source, source?.Split('/').Last());
 					break;
 				case WebView web:
 					var control = Native(web) as AWebView;

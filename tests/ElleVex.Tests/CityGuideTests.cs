@@ -144,10 +144,12 @@ namespace ElleVex.Tests
 			Assert.Contains("tap area:\n      image: fav_1\n", s[6]);
 			Assert.Contains("<string>1</string>", File.ReadAllText(Path.Combine(d.Data, "_Settings", "_favorite.xml")));
 			d.Screen = new[] { "favourites" };
-			s = d.Run(ToCafe.Concat(new[] { "tap fav_1", "back" }).ToArray());
+			// On a tab shown again one tap removes it: one recognizer on the heart, not one per appearance.
+			s = d.Run(ToCafe.Concat(new[] { "tap ico_details.png", "tap ico_map.png", "tap ico_details.png", "tap fav_1", "back" }).ToArray());
 			Assert.Contains("pin: Café am Markt | Marienplatz 3, 80331 Musterstadt", s[0]);
-			Assert.Contains("tap area:\n      image: fav_0\n", s[3]);
-			Assert.DoesNotContain("pin:", s[4]);
+			Assert.Contains("tap area:\n      image: fav_1\n", s[5]);
+			Assert.Contains("tap area:\n      image: fav_0\n", s[6]);
+			Assert.DoesNotContain("pin:", s[7]);
 			Assert.DoesNotContain("<string>1</string>", File.ReadAllText(Path.Combine(d.Data, "_Settings", "_favorite.xml")));
 		}
 

@@ -120,6 +120,7 @@ namespace Ellevex.Core.HelpClasses
 			// Favorite
 			var tapGestureRecognizer = new TapGestureRecognizer ();
 			tapGestureRecognizer.Tapped += (s, e) => saveFavorites(poi.Id.ToString());
+			FavoriteBtn.GestureRecognizers.Clear ();
 			FavoriteBtn.GestureRecognizers.Add (tapGestureRecognizer);
 
 			AnalyticsConnect.Track_App_Page ("PoiPano" + poi.AccountId);

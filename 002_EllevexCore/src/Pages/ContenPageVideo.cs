@@ -133,12 +133,12 @@ namespace Ellevex.Core.Pages
                 }
             }
 
-            // A new recognizer is added on every appearance, so repeated visits leave several
-            // handlers that each toggle on one tap.
+            // The recognizer of an earlier appearance goes first, so one tap toggles once.
             TapGestureRecognizer tgrImage = new TapGestureRecognizer();
             tgrImage.Tapped += (s, e) => {
                 saveFavorites(item.Id.ToString());
             };
+            FavoriteBtn.GestureRecognizers.Clear();
             FavoriteBtn.GestureRecognizers.Add(tgrImage);
 
             AnalyticsConnect.Track_App_Page("PoiVideo" + item.AccountId.ToString()); //TRACK

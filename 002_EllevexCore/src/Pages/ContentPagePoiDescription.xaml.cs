@@ -240,6 +240,7 @@ namespace Ellevex.Core.Pages {
 
             };
 
+            FavoriteBtn.GestureRecognizers.Clear();
             FavoriteBtn.GestureRecognizers.Add(tapGestureRecognizer);
 
             double heigthHours = App.ScreenHeight / 2.5;

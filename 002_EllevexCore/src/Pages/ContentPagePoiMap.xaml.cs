@@ -148,6 +148,7 @@ namespace Ellevex.Core.Pages
             // event für Favoriten btn
             var gesturerecognizer = new TapGestureRecognizer();
             gesturerecognizer.Tapped += (s, e) => { saveFavorites(item.Id.ToString()); };
+            FavoriteBtn.GestureRecognizers.Clear();
             FavoriteBtn.GestureRecognizers.Add(gesturerecognizer);
             // This pairs with the Clear in OnDisappearing: each appearance adds the same map view
             // once.

@@ -78,6 +78,7 @@ namespace Ellevex.Core.Pages
 
             var tapGestureRecognizerSave = new TapGestureRecognizer();
             tapGestureRecognizerSave.Tapped += (s, e) => { this.saveFavorites(item.Id.ToString()); };
+            FavoriteBtn.GestureRecognizers.Clear();
             FavoriteBtn.GestureRecognizers.Add(tapGestureRecognizerSave);
 
             AnalyticsConnect.Track_App_Page("PoiRating" + item.AccountId);
