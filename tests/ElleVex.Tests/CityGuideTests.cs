@@ -7,7 +7,8 @@ namespace ElleVex.Tests
 {
 	/// <summary>
 	/// C1-C13: the city-guide screens opened as the example (examples/CityGuide) opens them on the
-	/// device stand-in, driven by its commands. C12 (page names to analytics) is checked along the way.
+	/// device stand-in, driven by its commands. C12 (page names to analytics) is checked along the way;
+	/// L10 through the example's AnimatedButton page.
 	/// </summary>
 	public class CityGuideTests
 	{
@@ -189,6 +190,16 @@ namespace ElleVex.Tests
 			Assert.Contains("image: " + terrace + "\n", d.Run(gallery)[3]);
 			Assert.True(new FileInfo(terrace).Length > 0);
 			Assert.Equal("kept", File.ReadAllText(cakes));
+		}
+
+		[Fact]
+		public void L10_AnimatedButtonCallsItsCallbackAfterTheTap()
+		{
+			using var d = DeviceRun.CityGuide("button", "Verder");
+			var s = d.Run("tap Verder");
+			Assert.Contains("modal (over the app):\n  page: \n    tap area:\n      label: Verder\n", s[0]);
+			Assert.DoesNotContain("modal", s[1]);
+			Assert.Contains("page: Welkom in Musterstadt", s[1]);
 		}
 	}
 }
