@@ -44,7 +44,8 @@ namespace ElleVex.Stubs.Device
 				Add(container.CurrentPage, pages);
 		}
 
-		/// <summary>Renderers for new elements first, then the lifecycle of the pages that came and went.</summary>
+		/// <summary>Renderers for new elements first, then the lifecycle of the pages that came and went;
+		/// again when an Appearing handler changed what is visible (a page it shows appears too).</summary>
 		public void Walk(Application app)
 		{
 			var now = VisiblePages(app);
@@ -56,6 +57,8 @@ namespace ElleVex.Stubs.Device
 			_shown = now;
 			foreach (var page in appeared)
 				page.SendAppearing();
+			if (!VisiblePages(app).SequenceEqual(now))
+				Walk(app);
 		}
 
 		public void Forget() => _shown = new List<Page>();
