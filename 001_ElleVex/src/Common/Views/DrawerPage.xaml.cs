@@ -100,7 +100,7 @@ namespace ElleVex.Common.Views
 
         protected override void OnDisappearing()
         {
-            MessagingCenter.Unsubscribe<ElleVexService>(this, "menusChanged");
+            MessagingCenter.Unsubscribe<ElleVexService, IList<IList<AppMenuItem>>>(this, "menusChanged");
 
             base.OnDisappearing();
         }
