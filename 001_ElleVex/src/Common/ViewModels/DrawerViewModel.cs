@@ -59,6 +59,8 @@ namespace ElleVex.Common.ViewModels
             set
             {
                 SetProperty(ref _searchQueryText, value, SearchQueryTextPropertyName);
+                // The search can run once the text is no longer blank, and not after it is cleared.
+                ((Command)SearchQueryCompletedCommand).ChangeCanExecute();
             }
         }
 
