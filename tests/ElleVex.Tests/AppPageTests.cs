@@ -17,7 +17,7 @@ namespace ElleVex.Tests
 			Assert.Contains("opened: dialer: tel:+49891234560", s[4]);
 			Assert.Contains("opened: mail: mailto:info@cityportal.example", s[5]);
 			Assert.Contains("alert: Downloaden | Je afbeelding wordt gedownload", s[6]);
-			Assert.Matches(new Regex(@"opened: browser: http://m\.cityportal\.example/app-startup\?session_id=[0-9a-f]{32}&url=photos/download/markt\.png"), s[6]);
+			Assert.Matches(new Regex(@"opened: browser: http://m\.cityportal\.example/app-startup\?session_id=[0-9a-f]{32}&url=photos%2Fdownload%2Fmarkt\.png"), s[6]);
 			Assert.Contains("page: Welkom in Musterstadt\n", s[6]);
 			Assert.DoesNotContain("alert:", s[7]);
 		}

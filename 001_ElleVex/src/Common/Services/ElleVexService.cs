@@ -227,11 +227,11 @@ namespace ElleVex.Common.Services
 		}
 
 		public string CreateImageDownloadURL(string fileURL) {
-			// Strips the base prefix so only the path is passed as the url parameter.
+			// Strips the base prefix so only the path is passed, encoded, as the url parameter.
 			fileURL = fileURL.Replace(_baseUri.AbsoluteUri, "");
 			var encodedSessionID = WebUtility.UrlEncode(_sessionId);
 
-			return _baseUri.ToString() + "app-startup?session_id=" + encodedSessionID + "&url=" + fileURL;
+			return _baseUri.ToString() + "app-startup?session_id=" + encodedSessionID + "&url=" + WebUtility.UrlEncode(fileURL);
 		}
 
 		public string GetPhotoDownloadURLPattern() {
