@@ -7,7 +7,7 @@ namespace ElleVex.Common.ViewModels
 	{
 		string detail = string.Empty;
 
-		public const string DetailPropertyName = "Detail";
+		public const string SubtitlePropertyName = "Subtitle";
 
 		string icon;
 
@@ -23,9 +23,7 @@ namespace ElleVex.Common.ViewModels
 			}
 
 			set {
-				// The change is announced as "Detail", not "Subtitle", so bindings must listen for
-				// that name.
-				SetProperty(ref detail, value, DetailPropertyName);
+				SetProperty(ref detail, value, SubtitlePropertyName);
 			}
 		}
 
