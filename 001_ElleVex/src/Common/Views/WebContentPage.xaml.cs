@@ -193,15 +193,16 @@ namespace ElleVex.Common.Views
 		void LoadContent()
 		{
 			_status = LoadingStatus.LoadingContent;
-			// On iOS the URL is unescaped and reparsed before loading, and _uri keeps the reparsed
-			// value for later reloads.
+			// On iOS the URL is unescaped and reparsed before loading; _uri keeps the original for
+			// later reloads, so it is never unescaped twice.
+			Uri uri = _uri;
 			if (Device.RuntimePlatform == "iOS")
 			{
 				string url = _uri.AbsoluteUri;
 				url = Uri.UnescapeDataString(url);
-				_uri = new Uri(url);
+				uri = new Uri(url);
 			}
-			webView.Source = (UrlWebViewSource)_uri;
+			webView.Source = (UrlWebViewSource)uri;
 		}
 		void LoadFailurePage()
 		{
