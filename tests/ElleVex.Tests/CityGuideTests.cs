@@ -93,6 +93,9 @@ namespace ElleVex.Tests
 			Assert.Contains("map: centre 48.17,11.576\nanalytics: AroundMe", d.Run()[0]);
 			File.WriteAllText(Path.Combine(d.Data, "_Settings", "_favorite.xml"), "<SettingsData><Favorites><string>2</string><string>5</string></Favorites></SettingsData>");
 			Assert.Contains("map: centre 48.131,11.58\n      pin: Stadtmuseum | Sankt-Jakobs-Platz 1, 80331 Musterstadt\n      pin: Bergbahn Alpenblick | Talstation 1, 83700 Bergdorf\n", d.Run()[0]);
+			// Stored favourites that the server no longer has: the device, as with none.
+			File.WriteAllText(Path.Combine(d.Data, "_Settings", "_favorite.xml"), "<SettingsData><Favorites><string>99</string></Favorites></SettingsData>");
+			Assert.Contains("map: centre 48.17,11.576\nanalytics: AroundMe", d.Run()[0]);
 		}
 
 		[Fact]

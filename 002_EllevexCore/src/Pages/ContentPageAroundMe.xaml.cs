@@ -189,10 +189,10 @@ namespace Ellevex.Core.Pages
                             list = await client.GetFavoritesPois(favItemIds, lang);
                             zoom = 12;
                             zoomdegreeSpan = 360 / Math.Pow(2, zoom);
-                            // With no favourites the map centres on the user's own position.
-                            // Otherwise it centres on the first returned POI, which relies on the
-                            // list having at least one entry.
-                            if (favItemIds.Count == 0)
+                            // With no favourites, or none that the server returns, the map
+                            // centres on the user's own position. Otherwise it centres on the
+                            // first returned POI.
+                            if (favItemIds.Count == 0 || list.Count == 0)
                             {
                                 lat = App.Latitude.ToString();
                                 lon = App.Longitude.ToString();
