@@ -78,7 +78,7 @@ namespace ElleVex.Tests
 			Assert.Contains("map: centre 48.17,11.576\n      pin: Sporthalle Nord | Nordring 40, 80807 Musterstadt\n      pin: Lichtspiele am Markt", s[0]);
 			Assert.Contains("analytics: AroundMe", s[0]);
 			Assert.Contains("sheet: Bitte wählen Sie... [Route berechnen] [Zum Eintrag] [Abbrechen]", s[1]);
-			Assert.Contains("opened: maps: geo:0,0?q=Marienplatz%203,%2080331%20Musterstadt", s[2]);
+			Assert.Contains("opened: maps: geo:0,0?q=Marienplatz%203%2C%2080331%20Musterstadt", s[2]);
 			Assert.Contains("tabs: [Details]", s[4]);
 			Assert.Contains("page: Details\n    label: Café am Markt\n", s[4]);
 			// More than 30 km away: the city centre.
@@ -125,7 +125,7 @@ namespace ElleVex.Tests
 			Assert.Contains("map: centre 48.1374,11.5755\n      pin: Café am Markt | Marienplatz 3, 80331 Musterstadt\n", s[6]);
 			Assert.Contains("analytics: PoiMap501", s[6]);
 			Assert.Contains("sheet: Bitte wählen Sie... [Route berechnen] [Abbrechen]", s[7]);
-			Assert.Contains("opened: maps: geo:0,0?q=Marienplatz%203,%2080331%20Musterstadt", s[8]);
+			Assert.Contains("opened: maps: geo:0,0?q=Marienplatz%203%2C%2080331%20Musterstadt", s[8]);
 			Assert.Contains("list:\n        item: Beste Torte | Sehr freundlich, tolle Torten.\n        item: Voll | Samstags kaum ein Platz frei.\n", s[9]);
 			Assert.Contains("analytics: PoiRating501", s[9]);
 			Assert.Contains("(back to: Café am Markt)\n  tabs: [Bilder]\n", s[10]);

@@ -280,7 +280,7 @@ namespace Ellevex.Core.Pages
                                     {
                                         case TargetPlatform.iOS:
 
-                                            Device.OpenUri(new Uri("http://maps.apple.com/?q=" + pinAddress));
+                                            Device.OpenUri(new Uri("http://maps.apple.com/?q=" + Uri.EscapeDataString(pinAddress)));
 
                                             break;
 
@@ -288,7 +288,7 @@ namespace Ellevex.Core.Pages
 
                                             // "geo:0,0?q=" lets the Android maps app search for
                                             // the pin's address text rather than use coordinates.
-                                            Device.OpenUri(new Uri("geo:0,0" + "?q=" + pinAddress));
+                                            Device.OpenUri(new Uri("geo:0,0" + "?q=" + Uri.EscapeDataString(pinAddress)));
 
                                             break;
                                     }

@@ -106,10 +106,10 @@ namespace Ellevex.Core.Pages
                          switch (Device.OS)
                          {
                              case TargetPlatform.iOS:
-                                 Device.OpenUri(new Uri(String.Format("http://maps.apple.com/?q={0}", pin)));
+                                 Device.OpenUri(new Uri(String.Format("http://maps.apple.com/?q={0}", Uri.EscapeDataString(pin))));
                                  break;
                              case TargetPlatform.Android:
-                                 Device.OpenUri(new Uri(String.Format("geo:0,0?q={0}", pin)));
+                                 Device.OpenUri(new Uri(String.Format("geo:0,0?q={0}", Uri.EscapeDataString(pin))));
                                  break;
                          }
                      }
