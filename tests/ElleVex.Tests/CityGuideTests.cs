@@ -177,6 +177,9 @@ namespace ElleVex.Tests
 			Assert.Contains("tabs: [Video]\n  page: Video\n", s[3]);
 			Assert.Contains("web: http://www.youtube.com/embed/sporthalle01\n", s[3]);
 			Assert.Contains("analytics: PoiVideo503", s[3]);
+			// A data-href address loses its quotes.
+			d.Screen = new[] { "poi", "7" };
+			Assert.Contains("web: https://www.facebook.com/TrachtenvereinBergdorf/videos/1234/\n", d.Run("pin Trachtenverein Bergdorf", "answer Zum Eintrag", "tap Mediagalerie")[3]);
 		}
 
 		[Fact]

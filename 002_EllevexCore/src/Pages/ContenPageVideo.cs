@@ -75,8 +75,8 @@ namespace Ellevex.Core.Pages
 
                 foreach (Match m in Regex.Matches(htmlType, urlPattern))
                 {
-                    // Strips a leading data-href=' left on a match so the bare address remains.
-                    urlList.Add(m.Value.Replace("data-href='", string.Empty));
+                    // Strips a leading data-href=' and the quotes left on a match so the bare address remains.
+                    urlList.Add(m.Value.Replace("data-href='", string.Empty).Replace("'", string.Empty).Replace("\"", string.Empty));
                 }
 
                 VideoFrame.Source = new UrlWebViewSource() { Url = urlList[0] };
