@@ -148,12 +148,14 @@ namespace ElleVex.Tests
 			Assert.Contains("tap area:\n      image: fav_1\n", s[6]);
 			Assert.Contains("<string>1</string>", File.ReadAllText(Path.Combine(d.Data, "_Settings", "_favorite.xml")));
 			d.Screen = new[] { "favourites" };
-			// On a tab shown again one tap removes it: one recognizer on the heart, not one per appearance.
-			s = d.Run(ToCafe.Concat(new[] { "tap ico_details.png", "tap ico_map.png", "tap ico_details.png", "tap fav_1", "back" }).ToArray());
+			// On a tab shown again (description, map, rating) one tap removes it: one recognizer on the heart, not one per appearance.
+			s = d.Run(ToCafe.Concat(new[] { "tap ico_details.png", "tap ico_map.png", "tap ico_rating.png", "tap ico_details.png", "tap fav_1", "tap fav_0",
+				"tap ico_map.png", "tap fav_1", "tap fav_0", "tap ico_rating.png", "tap fav_1", "back" }).ToArray());
 			Assert.Contains("pin: Café am Markt | Marienplatz 3, 80331 Musterstadt", s[0]);
-			Assert.Contains("tap area:\n      image: fav_1\n", s[5]);
-			Assert.Contains("tap area:\n      image: fav_0\n", s[6]);
-			Assert.DoesNotContain("pin:", s[7]);
+			Assert.Contains("tap area:\n      image: fav_1\n", s[6]);
+			foreach (var removed in new[] { 7, 10, 13 })
+				Assert.Contains("tap area:\n      image: fav_0\n", s[removed]);
+			Assert.DoesNotContain("pin:", s[14]);
 			Assert.DoesNotContain("<string>1</string>", File.ReadAllText(Path.Combine(d.Data, "_Settings", "_favorite.xml")));
 		}
 
