@@ -55,6 +55,8 @@ namespace Ellevex.Core.Pages
 			AnalyticsConnect.Track_App_Page("Article");
             if (getAppNetworkReachability())
             {
+                // Loads the article here when the server could not be reached at construction.
+                ContentPageArticleInit();
                 htmlSource = new HtmlWebViewSource { Html = Vm.WebViewHtml };
 
                 if (Vm.WebViewHtml.Contains("iframe"))
