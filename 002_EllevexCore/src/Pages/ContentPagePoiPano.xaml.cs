@@ -53,15 +53,13 @@ namespace Ellevex.Core.Pages
             {
 
                 EllevexStorage st = new EllevexStorage();
-                var bg_imgSource = "";
-                // Wait blocks the constructor until the background image data has been fetched, so
-                // BackgroundImage is set from the finished result.
+                // The background image is fetched off the main thread and set there once it has
+                // arrived, so the page does not wait for the network.
                 Task.Run(async () =>
                 {
-                    bg_imgSource = await st.GetData("http://api.sample-host.example/api/Image/" + Config.Get.JumbotronId);
-                }).Wait();
-
-                BackgroundImage = bg_imgSource;
+                    var bg_imgSource = await st.GetData("http://api.sample-host.example/api/Image/" + Config.Get.JumbotronId);
+                    Device.BeginInvokeOnMainThread(() => BackgroundImage = bg_imgSource);
+                });
 
                 if (!string.IsNullOrEmpty(item.PanoUrl))
                 {
