@@ -19,7 +19,7 @@ namespace Ellevex.Core.Pages
             var currentLeaf = string.Empty;
 
 			var region = Config.Get.QueryStringRegion.Replace("&region=", ",").Replace("region", "REGIONID");
-			var reader = XmlReader.Create($"http://api.portal.example/api/ExternalData/?url=http://web1.portal.example/xml/kino_filme.xml.php?{ region }");
+			using var reader = XmlReader.Create($"http://api.portal.example/api/ExternalData/?url=http://web1.portal.example/xml/kino_filme.xml.php?{ region }");
             var item = new Movie();
 
             while (reader.Read())

@@ -20,7 +20,7 @@ namespace Ellevex.Core.Pages
             var currentLeaf = string.Empty;
 
 			var region = Config.Get.QueryStringRegion.Replace("&region=", ",").Replace("region", "REGIONID");
-			var reader = XmlReader.Create($"http://api.portal.example/api/ExternalData/?url=http://web1.portal.example/xml/eventim_liste_atom.xml.php?{ region }");
+			using var reader = XmlReader.Create($"http://api.portal.example/api/ExternalData/?url=http://web1.portal.example/xml/eventim_liste_atom.xml.php?{ region }");
             var item = new Event();
 
             while (reader.Read())

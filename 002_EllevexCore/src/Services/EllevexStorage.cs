@@ -67,7 +67,7 @@ namespace Ellevex.Core.Services
         public async Task<String> DownloadFileAndSave(string fileName, String remoteUrl)
         {
             IFolder folder = FileSystem.Current.LocalStorage;
-            var contents = await http.GetStreamAsync(new Uri(remoteUrl));
+            using var contents = await http.GetStreamAsync(new Uri(remoteUrl));
             // ReplaceExisting overwrites any earlier copy under the same escaped name.
             var file = await folder.CreateFileAsync(fileName, CreationCollisionOption.ReplaceExisting);
             using (var fStream = await file.OpenAsync(PCLStorage.FileAccess.ReadAndWrite))
