@@ -75,7 +75,8 @@ namespace Ellevex.Core.Pages
 
                 foreach (Match m in Regex.Matches(htmlType, urlPattern))
                 {
-                    // Strips a leading data-href=' and the quotes left on a match so the bare address remains.
+                    // Strips a leading data-href=' and the quotes left on a match so the bare address
+                    // remains.
                     urlList.Add(m.Value.Replace("data-href='", string.Empty).Replace("'", string.Empty).Replace("\"", string.Empty));
                 }
 
